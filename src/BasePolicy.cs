@@ -7,6 +7,7 @@ using Sage.Activation;
 using Sage.Messaging;
 using Sage.Xml;
 using Sage.Diagnostics;
+using Sage.Reflection;
 
 namespace Sage.UI.AppShell
 {
