@@ -152,7 +152,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job3_UnknownActionRefusedAndCustomNeedsItsOwnApply()
+		public void Job3_UnknownActionRefusedCustomUndefinedAndPlainTaskLeftAlone()
 		{
 			Assert.Throws<ArgumentException>( delegate { new AlwaysFalsePolicy().Action = "Open"; } );
 			AlwaysFalsePolicy custom = new AlwaysFalsePolicy();
