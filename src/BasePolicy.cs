@@ -45,18 +45,12 @@ namespace Sage.UI.AppShell
 		//* Constants                                                         *
 		//*********************************************************************
 		public const string DO_HIDE = "Hide"; 
-		/// <summary>
-		/// These strings are matched by substring in the Action setter, so a new action name must
-		/// not be a substring of another, or partial names will pass validation.
-		/// </summary>
 		public const string DO_SHOW = "Show"; 
 		public const string DO_ENABLE = "Enable"; 
 		public const string DO_DISABLE = "Disable"; 
 		public const string DO_CUSTOM = "Custom"; 
 		/// <summary>
-		/// Action values are validated by IndexOf on this joined list, so any substring such as
-		/// "Hid" or "|" is accepted; it then falls to the default case and gets an
-		/// UndefinedStateModifier.
+		/// The valid action names, joined by "|"; the Action setter accepts whole names only.
 		/// </summary>
 		private static readonly string m_ValidActions = DO_SHOW + "|" +
 			DO_HIDE + "|" + DO_ENABLE + "|" + DO_DISABLE + "|" + DO_CUSTOM;
@@ -177,9 +171,7 @@ namespace Sage.UI.AppShell
 			}
 			set
 			{
-				// A null value makes IndexOf throw ArgumentNullException rather than the
-				// ArgumentException below.
-				if( m_ValidActions.IndexOf( value ) >= 0 )
+				if( ( "|" + m_ValidActions + "|" ).IndexOf( "|" + value + "|" ) >= 0 )
 				{
 					m_Action = value;
 					switch( m_Action )
