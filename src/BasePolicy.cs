@@ -273,7 +273,7 @@ namespace Sage.UI.AppShell
 			get
 			{
 				ArgumentValidator.ValidateNonNullReference( m_task, "Task", "BasePolicy" );
-				return (ITask)(m_task) ;
+				return m_task ;
 			}
 		}
 		/// <summary>

@@ -61,7 +61,7 @@ namespace Sage.UI.AppShell
             {
                 // The modifier itself is passed as the source so the state manager can tell which
                 // policy set the state.
-                StateManager.SetEnabled((object)this, turnOn, reason);
+                StateManager.SetEnabled(this, turnOn, reason);
             }
             else
             {
@@ -96,7 +96,7 @@ namespace Sage.UI.AppShell
 
             if (StateManager != null)
             {
-                StateManager.SetVisible((object)this, turnOn, reason);
+                StateManager.SetVisible(this, turnOn, reason);
             }
             else
             {
